@@ -73,5 +73,11 @@ namespace Tests {
             Assert.Equal(new[] { "Error on Overlay" }, Overlay("MISSING"));
             Assert.Equal("- - - -", Plots());
         }
+
+        [Fact]
+        public void CopiesOnlyToTheSelectedPoints() {
+            Overlay("STAND", true, new List<int> { 2 });
+            Assert.Equal("- B2 - -", Plots());
+        }
     }
 }

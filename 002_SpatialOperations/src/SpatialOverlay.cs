@@ -47,6 +47,7 @@ namespace SpatialOperations {
                             s_In = s_In + selectedFeatureOIDList[i] + ",";
                     }
                     pQueryFilter.WhereClause = pointLayer.OIDFieldName + " IN (" + s_In + ")";
+                    pFltr.WhereClause = pQueryFilter.WhereClause;
                     pFCursor = pointLayer.Search(pQueryFilter, false);
                 }
                 else {
