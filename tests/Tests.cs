@@ -17,7 +17,7 @@ namespace Tests {
 
         [Fact]
         public void ExitsWhenArcMapEnds() {
-            string program = "001_SilvAssistEXE/bin/Debug/net10.0/SilvAssistEXE";
+            string program = "SilvAssistEXE/bin/Debug/net10.0/SilvAssistEXE";
             Process alone = Start(program);
             Assert.True(alone.WaitForExit(10000));
             Assert.Equal(0, alone.ExitCode);
