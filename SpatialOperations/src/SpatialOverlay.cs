@@ -57,10 +57,7 @@ namespace SpatialOperations {
                 polyFltr.GeometryField = "SHAPE";
                 polyFltr.SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects;
 
-                IQueryFilter resFltr = new QueryFilterClass();
-                resFltr = polyFltr;
-                
-                pFCursor = polygonLayer.Search(resFltr, false);
+                pFCursor = polygonLayer.Search(polyFltr, false);
 
                 lineFeat = pFCursor.NextFeature();
                 while (lineFeat != null) {
