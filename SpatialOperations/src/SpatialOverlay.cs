@@ -27,7 +27,7 @@ namespace SpatialOperations {
         public void overlay(IFeatureClass polygonLayer, IFeatureClass pointLayer, List<s_Overlay_Items> overlayItems, 
                             bool useSelectedFeatures, List<int> selectedFeatureOIDList) {
             try {
-                IFeature lineFeat;
+                IFeature polygonFeature;
                 ISpatialFilter pFltr = new SpatialFilterClass();
                 ISpatialFilter polyFltr = new SpatialFilterClass();
                 IPolygon polygon;
@@ -59,9 +59,9 @@ namespace SpatialOperations {
 
                 pFCursor = polygonLayer.Search(polyFltr, false);
 
-                lineFeat = pFCursor.NextFeature();
-                while (lineFeat != null) {
-                    polygon = (IPolygon)lineFeat.Shape;
+                polygonFeature = pFCursor.NextFeature();
+                while (polygonFeature != null) {
+                    polygon = (IPolygon)polygonFeature.Shape;
                     // The filter is reused, so each polygon replaces the geometry. Points on the
                     // boundary count as intersecting. A point under overlapping polygons keeps the
                     // values of the last one read.
@@ -70,7 +70,7 @@ namespace SpatialOperations {
                     pFltr.SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects;
 
                     for (int i = 0; i < overlayItems.Count; i++) { 
-                        ObjValue[i] = lineFeat.get_Value(pFCursor.FindField(overlayItems[i].polygon_origin));                       
+                        ObjValue[i] = polygonFeature.get_Value(pFCursor.FindField(overlayItems[i].polygon_origin));                       
                     }
 
                     // With no mappings there is nothing to copy, so the points are not searched.
@@ -78,9 +78,9 @@ namespace SpatialOperations {
                         PolygonValueToPoint(pFltr, pointLayer, overlayItems, ObjValue);
                     }
                    
-                    lineFeat = pFCursor.NextFeature();
+                    polygonFeature = pFCursor.NextFeature();
                 }
-                lineFeat = null;
+                polygonFeature = null;
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(pFCursor);
             }
             catch (Exception ex) {
